@@ -90,6 +90,7 @@ public static class Scenes {
             button._iapId = productId;
             button._iapLongDesc = Label(item, "Description " + productId, "$$$ ###");
             button._iapBuyButton = Child(item, "BuyButton", new Vector3());
+            button._iapBuyButton.SetActive(false);
             item.SetActive(true);
         }
     }
