@@ -28,7 +28,7 @@ public static class Program {
             string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
             try {
                 Run(words);
-            } catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException) {
+            } catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException || e is ArgumentException) {
                 Console.WriteLine("bad arguments: " + line);
             }
         }

@@ -102,8 +102,9 @@ public static class Scenes {
         Box(Child(block, "Body", new Vector3()), new Vector3(0f, 0.5f, 0f), new Vector3(1f, 1f, 1f)).gameObject.layer = 8;
         GameObject highlight = Child(block, "Highlight", new Vector3());
         highlight.SetActive(false);
-        blocks.Add(block.AddComponent<Block>());
-        blocks[blocks.Count - 1]._highlight = highlight;
+        Block component = block.AddComponent<Block>();
+        component._highlight = highlight;
+        blocks.Add(component);
         return block;
     }
 
