@@ -39,9 +39,7 @@ public class LevelTests {
     private static void Frame() { Engine.Frame(0.02f); }
 
     private static void Load(string sceneName) {
-        SceneManager.LoadScene(sceneName);
-        Frame();
-        Frame();
+        Click(() => SceneManager.LoadScene(sceneName));
     }
 
     /// <summary>Runs the frame that a click's scene load ends in, then the new scene's first.</summary>
