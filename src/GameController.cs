@@ -134,10 +134,9 @@ public class GameController : MonoBehaviour {
                             // Clamping to -1..1 limits each step to one cell, so a fast swipe
                             // moves the block one cell per frame.
                             _diffPos                  = new Vector3(Mathf.Clamp(_diffPos.x,-1,1), Mathf.Clamp(_diffPos.y,-1,1), Mathf.Clamp(_diffPos.z,-1,1));
-                            // Moves only when X and Z differ, which skips no movement (0,0) and
-                            // equal diagonals such as (1,1); a diagonal such as (1,-1) still
-                            // passes.
-                            if (!Mathf.Approximately(_diffPos.x, _diffPos.z)) {
+                            // Moves only when the sizes of the X and Z steps differ, which skips
+                            // no movement (0,0) and every diagonal such as (1,1) or (1,-1).
+                            if (!Mathf.Approximately(Mathf.Abs(_diffPos.x), Mathf.Abs(_diffPos.z))) {
                                 _controller._blockSelected.DragTo(_diffPos, false);
                             }
                         }

@@ -227,8 +227,7 @@ public class GameMenuController : MenuController {
         
         string _temp = _endLevelCoinText.text;
         _temp        = _temp.Replace("XX", _rewardCrystal.ToString());
-        // The label gets the bare number; the "XX" replacement result goes unused.
-        _endLevelCoinText.text = _rewardCrystal.ToString();
+        _endLevelCoinText.text = _temp;
 
         _gameController.SetState((int)GameValue.GAME_STATE.GAME_STATE_END);
     }

@@ -143,7 +143,7 @@ public class LevelTests {
         Menu.GUI_CheatLevel();
         Frame();
         Assert.Equal(Seeded + 100, PlayerPrefs.GetInt("UmbraCoin"));
-        Assert.Equal("100", Menu._endLevelCoinText.text);
+        Assert.Equal("+100", Menu._endLevelCoinText.text);
         Assert.Equal(1, PlayerPrefs.GetInt("Level0101"));
         Assert.True(PlayerPrefs.HasKey("Level0102"));
         Assert.Equal(1, PlayerPrefs.GetInt("LevelCompleted"));
