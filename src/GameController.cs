@@ -241,7 +241,7 @@ public class GameController : MonoBehaviour {
             int _sceneNumber = int.Parse(_sceneName.Replace("Level",string.Empty));
             
             int _cuLevel = _sceneNumber % 100;
-            int _chapter = (int)((_sceneNumber - _cuLevel) / 100);
+            int _chapter = (_sceneNumber - _cuLevel) / 100;
             int _nextLevel = _cuLevel + 1;
             int _nextChapter = _chapter;
             // Finishing the last level of a chapter unlocks the chapter achievement and moves to

@@ -336,7 +336,7 @@ public class GameMenuController : MenuController {
         string sceneName      = gameObject.scene.name;
         int sceneNumber       = int.Parse(sceneName.Replace("Level",string.Empty));
         _curentLevel          = sceneNumber % 100;
-        _curentChapter        = (int)((sceneNumber - _curentLevel) / 100);
+        _curentChapter        = (sceneNumber - _curentLevel) / 100;
     }
 
     public void ShowRatePopup() {

@@ -26,7 +26,7 @@ public class InvisibleTrigger : MonoBehaviour {
     /// </summary>
     void OnTriggerEnter(Collider other) {
         var _blockRotation = transform.rotation.eulerAngles.y / 90f;
-        int _blockRotationInt = (int)Mathf.RoundToInt(_blockRotation);
+        int _blockRotationInt = Mathf.RoundToInt(_blockRotation);
         if (_blockRotationInt < 1) {
             Renderer _renderer = other.gameObject.GetComponentInParent<Renderer>();
             if (_renderer) {
