@@ -188,34 +188,34 @@ public class GameController : MonoBehaviour {
                 
                 // 0.2 degrees per pixel: a 100 px swipe turns the camera 20 degrees; vertical
                 // movement is inverted for pitch.
-                Vector3 _newRotationEuler = (_initialCameraYawRotation * Quaternion.Euler(0f, _direction.x * 0.2f, 0f)).eulerAngles;
-                Vector3 _newRotationEuler2 = (_initialCameraPitchRotation * Quaternion.Euler(- _direction.y * 0.2f, 0, 0)).eulerAngles;
+                Vector3 _newYawEuler = (_initialCameraYawRotation * Quaternion.Euler(0f, _direction.x * 0.2f, 0f)).eulerAngles;
+                Vector3 _newPitchEuler = (_initialCameraPitchRotation * Quaternion.Euler(- _direction.y * 0.2f, 0, 0)).eulerAngles;
                 
-                float _newRotationY = _newRotationEuler.y;
-                float _newRotationX = _newRotationEuler2.x;
+                float _newRotationY = _newYawEuler.y;
+                float _newRotationX = _newPitchEuler.x;
                 // At a limit the base rotation and that axis of the touch point are re-anchored,
                 // so reversing the swipe responds at once with no slack.
-                if (_newRotationEuler.y < GameValue.cameraYawMin) {
+                if (_newYawEuler.y < GameValue.cameraYawMin) {
                     _newRotationY = GameValue.cameraYawMin;
                     _initialCameraYawRotation = _controller._cameraYaw.transform.localRotation;
                     _touchPoint = new Vector2(Input.mousePosition.x, _touchPoint.y);
-                } else if (_newRotationEuler.y > GameValue.cameraYawMax) {
+                } else if (_newYawEuler.y > GameValue.cameraYawMax) {
                     _newRotationY = GameValue.cameraYawMax;
                     _initialCameraYawRotation = _controller._cameraYaw.transform.localRotation;
                     _touchPoint = new Vector2(Input.mousePosition.x, _touchPoint.y);
                 }
                 
-                if (_newRotationEuler2.x < GameValue.cameraPitchMin) {
+                if (_newPitchEuler.x < GameValue.cameraPitchMin) {
                     _newRotationX = GameValue.cameraPitchMin;
                     _initialCameraPitchRotation = _controller._cameraPitch.transform.localRotation;
                     _touchPoint = new Vector2(_touchPoint.x, Input.mousePosition.y);
-                } else if (_newRotationEuler2.x > GameValue.cameraPitchMax) {
+                } else if (_newPitchEuler.x > GameValue.cameraPitchMax) {
                     _newRotationX = GameValue.cameraPitchMax;
                     _initialCameraPitchRotation = _controller._cameraPitch.transform.localRotation;
                     _touchPoint = new Vector2(_touchPoint.x, Input.mousePosition.y);
                 }
-                _controller._cameraYaw.transform.localRotation   = Quaternion.Euler(new Vector3(_newRotationEuler.x, _newRotationY, _newRotationEuler.z));
-                _controller._cameraPitch.transform.localRotation = Quaternion.Euler(new Vector3(_newRotationX, _newRotationEuler2.y, _newRotationEuler2.z));
+                _controller._cameraYaw.transform.localRotation   = Quaternion.Euler(new Vector3(_newYawEuler.x, _newRotationY, _newYawEuler.z));
+                _controller._cameraPitch.transform.localRotation = Quaternion.Euler(new Vector3(_newRotationX, _newPitchEuler.y, _newPitchEuler.z));
             }
         }
         
@@ -240,9 +240,9 @@ public class GameController : MonoBehaviour {
             // chapter 3, level 5; any other name makes int.Parse throw.
             int _sceneNumber = int.Parse(_sceneName.Replace("Level",string.Empty));
             
-            int _cuLevel = _sceneNumber % 100;
-            int _chapter = (_sceneNumber - _cuLevel) / 100;
-            int _nextLevel = _cuLevel + 1;
+            int _currentLevel = _sceneNumber % 100;
+            int _chapter = (_sceneNumber - _currentLevel) / 100;
+            int _nextLevel = _currentLevel + 1;
             int _nextChapter = _chapter;
             // Finishing the last level of a chapter unlocks the chapter achievement and moves to
             // level 1 of the next chapter; achievementChapter needs an entry for every chapter
