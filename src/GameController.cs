@@ -87,7 +87,6 @@ public class GameController : MonoBehaviour {
                     // at the block's level.
                     _controller._gridTouch.transform.position = new Vector3(_posGridTouch.x, _posToMove.y, _posGridTouch.z);
                     
-                    Vector3 _posHitLocal    = _controller._blockSelected.gameObject.transform.InverseTransformPoint(_posToMove);
                     // Stores the offset from the block origin to the touch point, so the block
                     // keeps its grip point and does not jump under the finger.
                     _touchPoint               = _posToMove - _controller._blockSelected.gameObject.transform.position;
