@@ -99,9 +99,9 @@ public class LevelTests {
     public void CameraYawStopsAt90And270() {
         Press(new Vector3(600f, 100f, 0f));
         for (float x = 700f; x >= 100f; x -= 100f) Press(new Vector3(x, 100f, 0f));
-        Assert.Equal(90f, Yaw, 2);
+        Assert.Equal(GameValue.cameraYawMin, Yaw, 2);
         for (float x = 200f; x <= 1500f; x += 100f) Press(new Vector3(x, 100f, 0f));
-        Assert.Equal(270f, Yaw, 2);
+        Assert.Equal(GameValue.cameraYawMax, Yaw, 2);
     }
 
     [Fact]
@@ -188,7 +188,7 @@ public class LevelTests {
         Menu.GUI_ShowHints();
         Assert.Equal("HintsPopup.PopupShow", Animator.played);
         Menu.GUI_ConfirmBuyHints();
-        Assert.Equal(Seeded - 125, PlayerPrefs.GetInt("UmbraCoin"));
+        Assert.Equal(Seeded - GameValue.hintsCoinPrice, PlayerPrefs.GetInt("UmbraCoin"));
         Assert.Equal("1/2", Menu._hintsText.text);
         Assert.False(A.gameObject.activeSelf);
         Assert.True(hints.GetChild(0).gameObject.activeSelf);
@@ -241,7 +241,7 @@ public class LevelTests {
     public void FinishedAdGives250AndThanks() {
         Advertisement.nextResult = ShowResult.Finished;
         Menu.ShowRewardedAd();
-        Assert.Equal(Seeded + 250, PlayerPrefs.GetInt("UmbraCoin"));
+        Assert.Equal(Seeded + GameValue.adsCoinPrize, PlayerPrefs.GetInt("UmbraCoin"));
         Assert.Equal(GameValue.videoAdsFinishMessage, Menu._videoPopupText.text);
         Assert.False(Menu._videoAdsButton.activeSelf);
     }
